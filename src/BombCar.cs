@@ -35,6 +35,7 @@ public class BombCar : MonoBehaviour
             if (gameObject.tag != "Untagged")
             {
                 gameObject.tag = "Untagged";
+                levelMenager.DestroyBombCarNumber = 1;
                 // In 0. Model Take That Healthy Model
                 transform.GetChild(0).gameObject.SetActive(false);
                 transform.GetChild(1).gameObject.SetActive(true);

@@ -61,7 +61,7 @@ public class Bombardment : MonoBehaviour
     }
 
 
-    IEnumerator Main()
+    IEnumerator Start()
     {
         // Reparenting keeps the world transform, which can change local scale, so the scale is
         // reset to 1.

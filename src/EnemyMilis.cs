@@ -255,7 +255,7 @@ public class EnemyMilis : MonoBehaviour
         muzzleFlash.Play();
 
         // The lane hit is applied only once, after all volleys and one final shot.
-        transform.parent.GetComponent<LevelManager>().FireForMilis(wayIndex);
+        transform.root.GetComponent<LevelManager>().FireForMilis(wayIndex);
 
         // Voices is restarted here because it was stopped when firing began.
         coroutineList.Add(StartCoroutine(WalkForAloneII()));

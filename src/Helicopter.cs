@@ -81,7 +81,7 @@ public class Helicopter : MonoBehaviour
         Destroy(gameObject);
     }
 
-    IEnumerator Main()
+    IEnumerator Start()
     {
         emissionModule = smoke.emission;
         emissionModule2 = smoke2.emission;
@@ -106,7 +106,7 @@ public class Helicopter : MonoBehaviour
         }
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hit;
-        // A tap whose ray hits no collider ends the wait without a target; Main still starts Move
+        // A tap whose ray hits no collider ends the wait without a target; Start still starts Move
         // with finish at its default origin, and no rockets fire.
         if (Physics.Raycast(ray, out hit))
         {

@@ -22,7 +22,7 @@ public class Milis : MonoBehaviour
     [SerializeField] public ParticleSystem muzzleFlash;
 
     /// <summary>
-    /// Draws the same box that Main scans: centre range units ahead on x, full width range*2 and
+    /// Draws the same box that Start scans: centre range units ahead on x, full width range*2 and
     /// depth 12, to match the half-extents range, 0.5 and 6.
     /// </summary>
     private void OnDrawGizmosSelected()
@@ -32,10 +32,9 @@ public class Milis : MonoBehaviour
     }
 
     /// <summary>
-    /// Unity runs Start as a coroutine only when it is named Start, so Main runs only if something
-    /// else starts it.
+    /// Unity runs Start by itself, as a coroutine since it returns IEnumerator.
     /// </summary>
-    IEnumerator Main()
+    IEnumerator Start()
     {
         audiosource = GetComponent<AudioSource>();
         anim = GetComponent<Animator>();

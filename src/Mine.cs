@@ -17,11 +17,10 @@ public class Mine : MonoBehaviour
     bool triggerGuard = true;
 
     /// <summary>
-    /// Unity does not call a method named Main by itself. This coroutine runs only if something
-    /// starts it by name or reference. It reparents the hint under the canvas and resets its scale
-    /// so UI scaling does not distort it.
+    /// Unity runs Start by itself, as a coroutine since it returns IEnumerator. It reparents the
+    /// hint under the canvas and resets its scale so UI scaling does not distort it.
     /// </summary>
-    IEnumerator Main()
+    IEnumerator Start()
     {
         description.parent = GameObject.Find("Canvas").transform;
         description.localScale = new Vector3(1, 1, 1);

@@ -43,7 +43,7 @@ public class Missile : MonoBehaviour
 
     }
 
-    IEnumerator Main()
+    IEnumerator Start()
     {
         Debug.Log("maine girdi");
         emissionModule = smoke.emission;
