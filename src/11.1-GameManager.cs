@@ -350,11 +350,11 @@ public class GameManager : MonoBehaviour {
          if (pBright >= 0.5f) {
              Color amb1 = new Color32(200, 230, 255, 255);
              Color amb2 = new Color32(255, 255, 255, 255);
-             RenderSettings.ambientLight = Color.Lerp(amb1, amb2, pBright);
+             RenderSettings.ambientLight = Color.Lerp(amb1, amb2, (pBright - 0.5f) * 2f);
          } else {
              Color amb1 = new Color32(150, 170, 190, 255);
              Color amb2 = new Color32(200, 230, 255, 255);
-             RenderSettings.ambientLight = Color.Lerp(amb1, amb2, pBright);
+             RenderSettings.ambientLight = Color.Lerp(amb1, amb2, pBright * 2f);
 
          }
      }

@@ -141,16 +141,16 @@ public class UIManager : MonoBehaviour {
 	public void BrightnessSettings ( float pBright ) {
 		Debug.Log("BirghtParam" + pBright);
 		// Below 0.5 the tint goes from dark to mid, and from 0.5 up it goes from mid to white.
-		// Both halves use pBright unscaled, so 0.5 gives about (228,243,255).
+		// Each half spans its own two tints, so 0.5 gives the mid tint (200,230,255).
 		if ( pBright >= 0.5f ) {
 			Color baseColor = new Color32(200,230,255,255);
 			Color targetColor = new Color32(255,255,255,255);
-			RenderSettings.ambientLight = Color.Lerp(baseColor,targetColor,pBright);
+			RenderSettings.ambientLight = Color.Lerp(baseColor,targetColor,(pBright-0.5f)*2);
 		}
 		else {
 			Color baseColor = new Color32(150,170,190,255);
 			Color targetColor = new Color32(200,230,255,255);
-			RenderSettings.ambientLight = Color.Lerp(baseColor,targetColor,pBright);
+			RenderSettings.ambientLight = Color.Lerp(baseColor,targetColor,pBright*2);
 		}
 	}
 
