@@ -71,6 +71,7 @@ public class BombCar : MonoBehaviour
             transform.position = Vector3.MoveTowards(transform.position, new Vector3(station, transform.position.y, transform.position.z) , 0.25f);
             yield return new WaitForSeconds(0.025f);
         }
+            gameObject.tag = "Untagged";
             audio.loop = false;
             audio.clip = soundsList[0];
             transform.GetChild(0).gameObject.SetActive(false);
