@@ -90,11 +90,9 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [NonSerialized] internal MinMaxCurve rate;
-        [NonSerialized] public bool isPlaying;
 
         public void Play()
         {
-            isPlaying = true;
         }
 
         public EmissionModule emission { get { return new EmissionModule(this); } }
@@ -128,11 +126,8 @@ namespace UnityEngine
 
     public class LineRenderer : Component
     {
-        readonly Vector3[] positions = new Vector3[2];
-
         public void SetPosition(int index, Vector3 position)
         {
-            positions[index] = position;
         }
     }
 
@@ -148,11 +143,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value)
         {
             bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool value) && value;
         }
     }
 
