@@ -135,19 +135,20 @@ static class GameScene
         Transform settings = Panel(game, canvas, "Settings", false);
         Transform sound = UI("Game", settings, -200, 0).transform;
         Label("SoundLabel", sound, 0, 60, "Sound");
-        Bar("SoundSlider", sound, 0, 30);
+        Wire(Bar("SoundSlider", sound, 0, 30), game.SoundSettings);
         Label("EffectsLabel", sound, 0, -10, "Effects");
         Bar("EffectsSlider", sound, 0, -40);
         Transform video = UI("Video", settings, 200, 0).transform;
         Label("BrightnessLabel", video, 0, 120, "Brightness");
-        Bar("BrightnessSlider", video, 0, 90);
+        Wire(Bar("BrightnessSlider", video, 0, 90), game.BrightnessSettings);
         Label("GammaLabel", video, 0, 50, "Gamma");
-        Bar("GammaSlider", video, 0, 20);
+        Wire(Bar("GammaSlider", video, 0, 20), game.GammaSettings);
         Label("QualityLabel", video, 0, -20, "Quality");
         Label("Low", video, -100, -60, "Low");
         Label("Medium", video, 0, -60, "Medium");
         Label("High", video, 100, -60, "High");
         Picture("QualityMarker", video, 0, -60, 90, 30, Art("Marker"));
+        Label("Close", settings, 0, -250, "Close"); // wired to the panel's own SetActive(false)
 
         Transform end = Panel(game, canvas, "CampaignEnd", false);
         Transform won = UI("Sheet", end, 0, 0).transform;

@@ -31,14 +31,14 @@ static class MenuScene
         Transform settings = UI("Settings", canvas, 0, 0, false).transform;
         Label("Title", settings, 0, 200, "Settings");
         Label("SoundLabel", settings, -150, 140, "Sound");
-        Bar("SoundSlider", settings, 50, 140);
+        Slider sound = Bar("SoundSlider", settings, 50, 140);
         Label("EffectsLabel", settings, -150, 90, "Effects");
         Bar("EffectsSlider", settings, 50, 90);
         Label("VideoTitle", settings, 0, 30, "Video");
         Label("BrightnessLabel", settings, -150, -20, "Brightness");
-        Bar("BrightnessSlider", settings, 50, -20);
+        Slider brightness = Bar("BrightnessSlider", settings, 50, -20);
         Label("GammaLabel", settings, -150, -70, "Gamma");
-        Bar("GammaSlider", settings, 50, -70);
+        Slider gamma = Bar("GammaSlider", settings, 50, -70);
         Label("QualityLabel", settings, -150, -130, "Quality");
         Label("Low", settings, -50, -130, "Low");
         Label("Medium", settings, 50, -130, "Medium");
@@ -78,5 +78,8 @@ static class MenuScene
         ui.splashI = (RectTransform)splashI.transform;
         ui.splashII = (RectTransform)splashII.transform;
         ui.flag = (RectTransform)flag.transform;
+        Wire(sound, ui.SoundSettings);
+        Wire(brightness, ui.BrightnessSettings);
+        Wire(gamma, ui.GammaSettings);
     }
 }

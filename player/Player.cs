@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -60,23 +61,45 @@ public static class Player
         return float.Parse(word, CultureInfo.InvariantCulture);
     }
 
-    // Calls Type.Method on that type's component in the scene, as a wired button or slider would.
+    // Calls Type.Method on that type's component in the scene, as a wired button would, or moves
+    // the shown slider wired to it; a first word that names no script is a shown object whose own
+    // method the button calls, e.g. "Settings.SetActive False".
     static void Click(string handler, string argument)
     {
         string[] parts = handler.Split('.');
         Type type = typeof(GameManager).Assembly.GetType(parts[0]);
-        MethodInfo method = type.GetMethod(parts[1]);
-        Component target = Find(type);
+        object target = type != null ? Find(type) : GameObject.Find(parts[0]);
+        MethodInfo method = target.GetType().GetMethod(parts[1]);
         object[] arguments = argument == null ? new object[0]
             : new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+        Slider slider = WiredSlider(target, method);
         try
         {
-            method.Invoke(target, arguments);
+            if (slider != null)
+            {
+                slider.value = Number(argument);
+            }
+            else
+            {
+                method.Invoke(target, arguments);
+            }
         }
         catch (TargetInvocationException e)
         {
             Console.WriteLine("Exception: " + e.InnerException.GetType().Name + ": " + e.InnerException.Message);
         }
+    }
+
+    static Slider WiredSlider(object target, MethodInfo method)
+    {
+        foreach (KeyValuePair<Slider, UnityAction<float>> wire in SceneKit.Wired)
+        {
+            if (wire.Key != null && wire.Key.gameObject.activeInHierarchy && wire.Value.Target == target && wire.Value.Method == method)
+            {
+                return wire.Key;
+            }
+        }
+        return null;
     }
 
     // The scene's component of that type, on an active object first; prefabs are never used.

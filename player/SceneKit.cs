@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -46,6 +48,15 @@ static class SceneKit
         Slider slider = UI(name, parent, x, y).AddComponent<Slider>();
         slider.value = 0.5f;
         return slider;
+    }
+
+    // Each slider wired to a handler, as the scene's On Value Changed list holds it.
+    public static readonly Dictionary<Slider, UnityAction<float>> Wired = new Dictionary<Slider, UnityAction<float>>();
+
+    public static void Wire(Slider slider, UnityAction<float> handler)
+    {
+        slider.onValueChanged.AddListener(handler);
+        Wired[slider] = handler;
     }
 
     public static AudioClip Clip(string name, float seconds)

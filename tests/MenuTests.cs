@@ -105,6 +105,7 @@ public class MenuTests
         Play.More("click UIManager.CloseSettingsPanel");
         Assert.False(settings.gameObject.activeSelf);
         Assert.NotNull(GameObject.Find("MainMenu"));
+        Assert.Contains("volume :0.5", Play.More("click UIManager.NextButton", "wait 0.1", "click GameManager.GoMainMenu", "wait 0.1"));
     }
 
     [Fact]
@@ -128,6 +129,12 @@ public class MenuTests
 
         CheckSettingsHandlers("GameManager", new[] { sound.GetChild(1), sound.GetChild(3), video.GetChild(1), video.GetChild(3) },
             new[] { video.GetChild(5), video.GetChild(6), video.GetChild(7) }, video.GetChild(8));
+
+        Play.More("click Settings.SetActive False", "wait 1");
+        Assert.False(video.parent.gameObject.activeSelf);
+        Assert.NotNull(GameObject.Find("ActionMenu"));
+        Assert.Equal(1, Time.timeScale);
+        Assert.Contains("volume :0.5", Play.More("click GameManager.GoMainMenu", "wait 0.1"));
     }
 
     [Fact]
@@ -172,9 +179,12 @@ public class MenuTests
         Assert.Equal("(255, 255, 255)", Rgb(RenderSettings.ambientLight));
         Assert.Equal(1.8, RenderSettings.ambientIntensity, 4);
 
-        foreach (Transform slider in sliders)
+        // The clicks moved the wired sliders; the effects slider has no handler to click.
+        sliders[1].GetComponent<Slider>().value = 0.9f;
+        float[] moved = { 0.6f, 0.9f, 1, 0.8f };
+        for (int i = 0; i < sliders.Length; i++)
         {
-            slider.GetComponent<Slider>().value = 0.9f; // as the person dragged them
+            Assert.Equal(moved[i], sliders[i].GetComponent<Slider>().value);
         }
         Play.More("click " + type + ".ResetGameSettings", "click " + type + ".ResetVideoSettings");
         foreach (Transform slider in sliders)
@@ -182,6 +192,7 @@ public class MenuTests
             Assert.Equal(0.5f, slider.GetComponent<Slider>().value);
         }
         Assert.Equal(0.5f, AudioListener.volume);
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("SPPrefs", 0));
         Assert.Equal("(200, 230, 255)", Rgb(RenderSettings.ambientLight));
         Assert.Equal(1.5f, RenderSettings.ambientIntensity);
         Assert.Equal(qualities[1].localPosition, marker.localPosition);

@@ -374,4 +374,23 @@ namespace UnityEngine.SceneManagement
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent<T0>
+    {
+        UnityAction<T0> calls;
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            calls += call;
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            if (calls != null)
+            {
+                calls(arg0);
+            }
+        }
+    }
 }

@@ -2,6 +2,7 @@
 // each UI component keeps what scripts set, and the host reads it. A shown Text prints each new
 // text it gets once its scene is built, as the screen would show it.
 using System;
+using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
@@ -32,7 +33,26 @@ namespace UnityEngine.UI
 
     public class Slider : Behaviour
     {
-        public float value;
+        [SerializeField] float current;
+        public SliderEvent onValueChanged = new SliderEvent();
+
+        // As in Unity, a new value calls the listeners, also when a script sets it.
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                if (value != current)
+                {
+                    current = value;
+                    onValueChanged.Invoke(value);
+                }
+            }
+        }
+
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
     }
 
     public class Outline : Behaviour
