@@ -41,6 +41,7 @@ public class BombCar : MonoBehaviour
                 transform.GetChild(1).gameObject.SetActive(true);
 
                 explosion.SetActive(true);
+                StartCoroutine(Explosion());
                 audio.loop = false;
                 audio.clip = soundsList[0];
                 audio.Play();

@@ -53,9 +53,14 @@ public class Bombardment : MonoBehaviour
         if( Physics.Raycast(ray, out hit))
         {
             transform.position = hit.point;
-            // Clearing the guard ends the blink loop, which then destroys the description. If the
-            // ray hits nothing, the strike stays where it is and the prompt keeps blinking.
+            // Clearing the guard ends the blink loop, which then destroys the description.
             descriptionGuard = false;
+        }
+        else
+        {
+            // A tap whose ray hits no collider is ignored, and the next tap is waited for.
+            yield return null;
+            yield return StartCoroutine(WaitForKeyDown());
         }
 
     }
@@ -121,8 +126,8 @@ public class Bombardment : MonoBehaviour
         childTransforms[pBombIndex].GetComponent<AudioSource>().clip = bombSounds[1];
         childTransforms[pBombIndex].GetComponent<AudioSource>().Play();
 
-        // Every bomb fades light 0 and then disables child 0, whatever its own index.
-        StartCoroutine(Explosion(0));
+        // Each bomb fades its own light and then disables its own child.
+        StartCoroutine(Explosion(pBombIndex));
 
 
         //Grenade Explosion Effect

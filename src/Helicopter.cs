@@ -106,8 +106,8 @@ public class Helicopter : MonoBehaviour
         }
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hit;
-        // A tap whose ray hits no collider ends the wait without a target; Start still starts Move
-        // with finish at its default origin, and no rockets fire.
+        // Only a tap whose ray hits a collider ends the wait; Start then starts Move with finish
+        // set toward the chosen target.
         if (Physics.Raycast(ray, out hit))
         {
 
@@ -122,7 +122,9 @@ public class Helicopter : MonoBehaviour
                 StartCoroutine(MissileTriggerTwoForTransform());
                 // Looks at the target with the y taken from the helicopter itself, so it turns
                 // only around the vertical axis and does not pitch up or down.
-                transform.rotation = Quaternion.LookRotation(new Vector3(targetTransform.position.x, transform.position.y, targetTransform.position.z) - transform.position);
+                if (targetTransform != null)
+                    targetPos = targetTransform.position;
+                transform.rotation = Quaternion.LookRotation(new Vector3(targetPos.x, transform.position.y, targetPos.z) - transform.position);
                 // finish is taken after the helicopter has turned toward the target, so the flight
                 // path passes over the strike point and carries on 175 units past its start.
                 finish = transform.position + transform.forward * 175;
@@ -140,6 +142,12 @@ public class Helicopter : MonoBehaviour
                 transform.rotation = Quaternion.LookRotation(new Vector3(targetPos.x, transform.position.y, targetPos.z) - transform.position);
                 finish = transform.position + transform.forward * 175;
             }
+        }
+        else
+        {
+            // A tap whose ray hits no collider is ignored, and the next tap is waited for.
+            yield return null;
+            yield return StartCoroutine(WaitForKeyDown());
         }
     }
     IEnumerator Description()
@@ -183,7 +191,11 @@ public class Helicopter : MonoBehaviour
     {
         while(crossTargetGuard)
         {
-            crosshair.position = Camera.main.WorldToScreenPoint(targetTransform.position);
+            // targetPos keeps the target's last known spot: when other damage destroys the target
+            // during the strike, the crosshair and the rockets go on to where it was.
+            if (targetTransform != null)
+                targetPos = targetTransform.position;
+            crosshair.position = Camera.main.WorldToScreenPoint(targetPos);
             yield return new WaitForSeconds(0.05f);
         }
         Destroy(crosshair.gameObject);
@@ -219,15 +231,19 @@ public class Helicopter : MonoBehaviour
 
         // The rocket is treated as arrived within a radius of sqrt(20), about 4.5 units, because
         // it advances 2 units per step and may never land on the exact point.
-        while (Vector3.SqrMagnitude(rocket.position - targetTransform.position) > 20)
+        if (targetTransform != null)
+            targetPos = targetTransform.position;
+        while (Vector3.SqrMagnitude(rocket.position - targetPos) > 20)
         {
             Debug.Log("hp niye girmiyorum ulan1");
-            Quaternion rotation = Quaternion.LookRotation(targetTransform.position - rocket.position);
+            Quaternion rotation = Quaternion.LookRotation(targetPos - rocket.position);
             // Turns at most 15 degrees per 0.05 s step, so the rocket curves toward a moving
             // vehicle instead of snapping onto it.
             rocket.rotation = Quaternion.RotateTowards(rocket.rotation, rotation, 15);
             rocket.Translate(Vector3.forward * 2);
             yield return new WaitForSeconds(0.05f);
+            if (targetTransform != null)
+                targetPos = targetTransform.position;
         }
 
         emissionModule.rate = new ParticleSystem.MinMaxCurve(0);
@@ -236,12 +252,12 @@ public class Helicopter : MonoBehaviour
         crossTargetGuard = false;
         Destroy(rocket.gameObject);
         explosion.parent = null;
-        explosion.position = new Vector3(targetTransform.position.x, 0, targetTransform.position.z);
+        explosion.position = new Vector3(targetPos.x, 0, targetPos.z);
         explosion.gameObject.SetActive(true);
         StartCoroutine(Explosion());
 
 
-        Collider[] colliders = Physics.OverlapSphere(targetTransform.position, 15);
+        Collider[] colliders = Physics.OverlapSphere(targetPos, 15);
         foreach (Collider x in colliders)
         {
             if(x.tag == "Enemy")
@@ -260,14 +276,14 @@ public class Helicopter : MonoBehaviour
                 Debug.Log("vehicle patladi");
                 // Damage falls with distance from the blast centre: 16 at the centre, 6 at 10
                 // units, about 1 at the 15-unit sphere edge. The sbyte cast drops the fraction.
-                float disForce = 16 - Vector3.Distance(targetTransform.position, x.transform.position);
+                float disForce = 16 - Vector3.Distance(targetPos, x.transform.position);
                 x.GetComponent<MilitaryVehicle>().ReduceHealth((sbyte)disForce);
             }
 
             else if(x.tag == "Car")
             {
                 Debug.Log("BombCar patladi");
-                float disForce = 16 - Vector3.Distance(targetTransform.position, x.transform.position);
+                float disForce = 16 - Vector3.Distance(targetPos, x.transform.position);
                 x.GetComponent<BombCar>().ReduceHealth((sbyte)disForce);
             }
         }
@@ -286,12 +302,16 @@ public class Helicopter : MonoBehaviour
 
         // The second rocket is visual only: it flies to the same target, but hit damage and the
         // explosion are handled by the first rocket's coroutine.
-        while (Vector3.SqrMagnitude(rocket2.position - targetTransform.position) > 20)
+        if (targetTransform != null)
+            targetPos = targetTransform.position;
+        while (Vector3.SqrMagnitude(rocket2.position - targetPos) > 20)
         {
-            Quaternion rotation = Quaternion.LookRotation(targetTransform.position - rocket2.position);
+            Quaternion rotation = Quaternion.LookRotation(targetPos - rocket2.position);
             rocket2.rotation = Quaternion.RotateTowards(rocket2.rotation, rotation, 15);
             rocket2.Translate(Vector3.forward * 2);
             yield return new WaitForSeconds(0.05f);
+            if (targetTransform != null)
+                targetPos = targetTransform.position;
         }
 
         emissionModule2.rate = new ParticleSystem.MinMaxCurve(0);

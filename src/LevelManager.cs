@@ -37,12 +37,13 @@ public class LevelManager : MonoBehaviour
             // score is an sbyte, so more than 127 points in total wraps around to a negative
             // value.
             score += 5;
-            // Tank and panzer counts have no such guard, so further kills after zero start
-            // StopOrder and NextLevel again.
-            if (tankNumber <= 0)
+            // The same guard as for soldiers: the level ends once, whichever count reaches zero
+            // first and however many kills follow.
+            if (tankNumber <= 0 && milisNumberGuard)
             {
                 StartCoroutine(StopOrder());
                 StartCoroutine(NextLevel());
+                milisNumberGuard = false;
             }
         }
     }
@@ -54,10 +55,11 @@ public class LevelManager : MonoBehaviour
             destroyPanzerNumber++;
             gameManager.AddMoney(500);
             score += 5;
-            if (panzerNumber <= 0)
+            if (panzerNumber <= 0 && milisNumberGuard)
             {
                 StartCoroutine(StopOrder());
                 StartCoroutine(NextLevel());
+                milisNumberGuard = false;
             }
         }
     }
@@ -69,8 +71,8 @@ public class LevelManager : MonoBehaviour
             destroyMilisNumber++;
             gameManager.AddMoney(100);
             score += 2;
-            // The guard stops a second kill past zero from starting NextLevel again and adding
-            // another currentLevel increment.
+            // The guard, shared with the tank and panzer counts, stops a second kill past zero
+            // from starting NextLevel again and adding another currentLevel increment.
             if (milisNumber <= 0 && milisNumberGuard)
             {
                 StartCoroutine(StopOrder());
@@ -105,7 +107,7 @@ public class LevelManager : MonoBehaviour
         for(int i = 0; i < waysConditions.Length; i++)
         {
            // A trench becomes a reference target once any of its first five slots holds a child;
-           // waysConditions is cleared only while empty slots come before that.
+           // waysConditions is cleared only when all five are empty.
            for(int j = 0; j < 5; j++)
             {
                 if(gameManager.trenches[i].GetChild(j).childCount > 0)
@@ -113,7 +115,7 @@ public class LevelManager : MonoBehaviour
                     referenceTarget[i] = gameManager.trenches[i];
                     break;
                 }
-                else
+                else if (j == 4)
                 {
                     waysConditions[i] = false;
                 }

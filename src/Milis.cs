@@ -151,13 +151,13 @@ public class Milis : MonoBehaviour
     }
 
     /// <summary>
-    /// Each shot takes one point off a vehicle. Unlike FireMilis, pItem is read here without a null
-    /// check.
+    /// Each shot takes one point off a vehicle. As in FireMilis, a pItem destroyed by other damage
+    /// ends the fight.
     /// </summary>
     IEnumerator FireForVehicle(Collider pItem)
     {
         float tempRandom = Random.value;
-        while (pItem.GetComponent<BombCar>().ReduceHealth(1))
+        while (pItem ? pItem.GetComponent<BombCar>().ReduceHealth(1) : false)
         {
 
             muzzleFlash.Play();

@@ -112,8 +112,8 @@ public class MilitaryVehicle : MonoBehaviour
             {
                 for (int i = 0; i < 5; i++)
                 {
-                    // The loop only looks for an occupied slot. The Panzer has no break, so it
-                    // goes through the whole volley for each occupied slot it finds.
+                    // The loop only looks for an occupied slot; the volley covers all five slots,
+                    // so it is fired once and the loop breaks.
                     if(levelMenager.referenceTarget[targetTrench1].GetChild(i).childCount > 0)
                     {
 
@@ -181,6 +181,8 @@ public class MilitaryVehicle : MonoBehaviour
 
 
                         }
+
+                        break;
                     }
                 }
             }

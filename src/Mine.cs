@@ -64,6 +64,12 @@ public class Mine : MonoBehaviour
                 triggerButton.localPosition = new Vector2(Mathf.Clamp(triggerButton.localPosition.x, -370, 370), triggerButton.localPosition.y);
             }
         }
+        else
+        {
+            // A tap whose ray hits no collider is ignored, and the next tap is waited for.
+            yield return null;
+            yield return StartCoroutine(WaitForKeyDown());
+        }
     }
 
     /// <summary>

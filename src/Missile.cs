@@ -96,17 +96,24 @@ public class Missile : MonoBehaviour
 
     IEnumerator MissileTrigger(Transform pItemTransform)
     {
+        // The target's last known spot is kept, so a target destroyed by other damage during the
+        // shot leaves the rocket aimed at where it was.
+        Vector3 targetPosition = pItemTransform.position;
+
         // The turret turns at most 2 degrees every 0.05 s. The target rotation is recomputed at
         // the target's current spot but at the turret's own height, so the turret only yaws.
+        targetRot = Quaternion.LookRotation(new Vector3(targetPosition.x, turret.position.y, targetPosition.z) - turret.position);
         while (Quaternion.Angle(turret.rotation, targetRot) > 0.05f)
         {
-            targetRot = Quaternion.LookRotation(new Vector3(pItemTransform.position.x, turret.position.y, pItemTransform.position.z) - turret.position);
+            if (pItemTransform != null)
+                targetPosition = pItemTransform.position;
+            targetRot = Quaternion.LookRotation(new Vector3(targetPosition.x, turret.position.y, targetPosition.z) - turret.position);
             turret.rotation = Quaternion.RotateTowards(turret.rotation, targetRot, 2);
             yield return new WaitForSeconds(0.05f);
         }
 
-        // The target rotation is reset to identity so the next aim loop's first angle test sees a
-        // gap and runs.
+        // The target rotation is reset to identity; the next aim sets its own before its first
+        // angle test.
         targetRot = Quaternion.Euler(0, 0, 0);
 
         emissionModule.rate = new ParticleSystem.MinMaxCurve(500);
@@ -119,30 +126,34 @@ public class Missile : MonoBehaviour
 
         // Closer targets get a sharper turn rate: at 65 units it is 5 degrees per step; beyond 115
         // units it goes negative.
-        rocketAngle = (115 - Vector3.Distance(this.transform.position, pItemTransform.position)) * 0.1f;
-        Debug.Log("uzaklık simdi :" + Vector3.Distance(this.transform.position, pItemTransform.position));
+        if (pItemTransform != null)
+            targetPosition = pItemTransform.position;
+        rocketAngle = (115 - Vector3.Distance(this.transform.position, targetPosition)) * 0.1f;
+        Debug.Log("uzaklık simdi :" + Vector3.Distance(this.transform.position, targetPosition));
 
         // The rocket steers until it is within about 4.47 units of the target, which is a squared
         // distance of 20.
-        while (Vector3.SqrMagnitude(rocket.position - pItemTransform.position) > 20)
+        while (Vector3.SqrMagnitude(rocket.position - targetPosition) > 20)
         {
-            Quaternion rotation = Quaternion.LookRotation(pItemTransform.position - rocket.position);
+            Quaternion rotation = Quaternion.LookRotation(targetPosition - rocket.position);
             rocket.rotation = Quaternion.RotateTowards(rocket.rotation, rotation, rocketAngle);
             rocket.Translate(Vector3.forward * rocketSpeed);
 
             yield return new WaitForSeconds(0.05f);
+            if (pItemTransform != null)
+                targetPosition = pItemTransform.position;
         }
 
         //Smoke Particles disabled
         emissionModule.rate = new ParticleSystem.MinMaxCurve(0);
 
         // The explosion is placed at ground level (y = 0) under the target.
-        explosion.position = new Vector3(pItemTransform.position.x, 0, pItemTransform.position.z);
+        explosion.position = new Vector3(targetPosition.x, 0, targetPosition.z);
 
         explosion.gameObject.SetActive(true);
         StartCoroutine(Explosion());
 
-        Vector3 rocketOrigin = pItemTransform.position;
+        Vector3 rocketOrigin = targetPosition;
         Collider[] colliders = Physics.OverlapSphere(rocketOrigin, rocketRadius);
         foreach (Collider col in colliders)
         {
@@ -157,14 +168,14 @@ public class Missile : MonoBehaviour
             else if (col.tag == "Vehicle")
             {
                 Debug.Log("Tank patladi");
-                float valueHealth = 16 - Vector3.Distance(pItemTransform.position, col.transform.position);
+                float valueHealth = 16 - Vector3.Distance(targetPosition, col.transform.position);
                 col.GetComponent<MilitaryVehicle>().ReduceHealth((sbyte)valueHealth);
 
             }
             else if (col.tag == "Car")
             {
                 Debug.Log("BombCar patladi");
-                float valueHealth = 16 - Vector3.Distance(pItemTransform.position, col.transform.position);
+                float valueHealth = 16 - Vector3.Distance(targetPosition, col.transform.position);
                 col.GetComponent<BombCar>().ReduceHealth((sbyte)valueHealth);
             }
         }

@@ -12,11 +12,16 @@ public class BattleTests
 {
     static readonly string[] EnterGame = { "click UIManager.NextButton" };
     static readonly string[] StartLevel = { "click GameManager.Play" };
-    static readonly string[] MissileAtPosition1 =
+    static readonly string[] MissileAtPosition1 = MissileAt(3);
+
+    static string[] MissileAt(int position)
     {
-        "click GameManager.CameraFollowMissile 3", "wait 3", "click Store.AddMissiles", "click Store.BuyButton",
-        "click GameManager.CameraExitEquip", "wait 3",
-    };
+        return new[]
+        {
+            "click GameManager.CameraFollowMissile " + position, "wait 3", "click Store.AddMissiles", "click Store.BuyButton",
+            "click GameManager.CameraExitEquip", "wait 3",
+        };
+    }
 
     static string[] Soldier(int trench, int slot, int item)
     {
@@ -45,6 +50,8 @@ public class BattleTests
         Vector3 point = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
         return "tap " + (int)point.x + " " + (int)point.y;
     }
+
+    const string SkyTap = "tap 640 719";
 
     static string[] Money(string output)
     {
@@ -90,10 +97,9 @@ public class BattleTests
 
         Assert.Contains("bomb Detected", output);
         Assert.Equal(new[] { " $1200", " $200", " $300", " $550" }, Money(output));
-        Transform car = Find("BombCar").transform;
-        Assert.True(car.GetChild(1).gameObject.activeSelf);
-        // Shot down before its station at x -18, so trench 0 keeps its soldier.
-        Assert.True(car.position.x > -18);
+        // Shot down before its station at x -18, so trench 0 keeps its soldier; the wreck blows up
+        // and is removed.
+        Assert.Null(Find("BombCar"));
         Assert.Equal(1, Find("Trench0").transform.GetChild(0).childCount);
 
         Play.More("wait 150");
@@ -101,15 +107,17 @@ public class BattleTests
     }
 
     [Fact]
-    public void BombCarBlownAtItsStationIsNotCounted()
+    public void SoldierScansOnWhenTheCarItShootsIsRemovedBetweenShots()
     {
-        // Trench 0's slot 0 is empty, so the blast spares the soldier in slot 1 that shoots the wreck.
-        string output = Play.Run(Commands(EnterGame, MissileAtPosition1, Soldier(0, 1, 0), StartLevel, "wait 190"));
+        // Soldier 5 (the slowest shot) fights the bomb car; the remote mine at x 10 kills the car,
+        // and its wreck is removed while the soldier waits for its next shot.
+        string output = Play.Run(Commands(EnterGame, Soldier(0, 0, 5), Special(1)));
+        output += Play.More(Commands(TapGround(10, -43), StartLevel, "wait 20", "click Mine.TriggerbyPressing", "wait 20"));
 
         Assert.Contains("bomb Detected", output);
-        Assert.Equal(1, Find("Trench0").transform.GetChild(1).childCount);
-        Assert.Contains("\n1 tank destroyed\n", Report());
-        Assert.DoesNotContain("bomb vehicle destroyed", Report());
+        Assert.Null(Find("BombCar"));
+        Assert.DoesNotContain("Exception", output);
+        Assert.Contains("Enemy scanning", Play.More("wait 6"));
     }
 
     [Fact]
@@ -171,6 +179,21 @@ public class BattleTests
     }
 
     [Fact]
+    public void MissileShotEndsAtTheLastSpotOfATargetRemovedInFlight()
+    {
+        // The soldier in trench 0 shoots the bomb car while MissilePos2's rocket flies at it, and the
+        // wreck is removed before the rocket arrives.
+        string output = Play.Run(Commands(EnterGame, Soldier(0, 0, 0), MissileAt(4), "wait 1", StartLevel, "wait 35"));
+
+        Missile launcher = Find("MissilePos2").transform.GetChild(0).GetComponent<Missile>();
+        Assert.Null(Find("BombCar"));
+        Assert.DoesNotContain("Exception", output);
+        Assert.Equal(new Vector3(-0.7592697f, 0.5535946f, -1.140438f), launcher.rocket.localPosition);
+        Assert.Equal(0, launcher.smoke.emission.rate.constant);
+        Assert.Contains("Düşmanlar taranıyor", Play.More("wait 10"));
+    }
+
+    [Fact]
     public void HelicopterStrikesATappedVehicleThenFliesOffAndIsRemoved()
     {
         Play.Run(EnterGame);
@@ -207,6 +230,20 @@ public class BattleTests
     }
 
     [Fact]
+    public void HelicopterStrikeEndsAtTheLastSpotOfACarRemovedInFlight()
+    {
+        Play.Run(EnterGame);
+        // The helicopter costs $2000.
+        Camera.main.GetComponent<GameManager>().AddMoney(500);
+        // The car blows up at its station and is removed while the rockets fly at it.
+        string output = Play.More(Commands(Special(2), StartLevel, "wait 24", "click GameManager.CreateSpecialItem 0", "wait 0.1", "tap BombCar", "wait 20"));
+
+        Assert.Contains("TARGET (vehicle)", output);
+        Assert.DoesNotContain("Exception", output);
+        Assert.True(Find("Crosshair") == null && Find("Rocket") == null && Find("Rocket2") == null);
+    }
+
+    [Fact]
     public void HelicopterStrikesATappedGroundPoint()
     {
         Play.Run(EnterGame);
@@ -215,6 +252,12 @@ public class BattleTests
         Play.More(Commands(Special(2), StartLevel, "wait 25", "click GameManager.CreateSpecialItem 0", "wait 1"));
 
         Helicopter helicopter = Find("Helicopter(Clone)").GetComponent<Helicopter>();
+        Vector3 start = helicopter.transform.position;
+        // A tap on the sky hits nothing: the hint stays and the helicopter waits for the next tap.
+        Play.More(SkyTap, "wait 2");
+        Assert.True(helicopter.description != null);
+        Assert.Equal(start, helicopter.transform.position);
+
         Vector3 ground = Find("Infantry1").transform.position + new Vector3(-6, 0, 0);
         string output = Play.More(TapGround(ground.x, ground.z), "wait 10");
 
@@ -262,7 +305,8 @@ public class BattleTests
     public void RemoteMineBlowsOnItsTriggerAndContactMineOnAnEnemy()
     {
         string output = Play.Run(Commands(EnterGame, Special(1)));
-        output += Play.More(TapGround(30, -20));
+        // A tap on the sky places nothing; the next tap is waited for.
+        output += Play.More(SkyTap, TapGround(30, -20));
         Mine remote = Find("RemoteMine(Clone)").GetComponent<Mine>();
         Assert.Equal(30, remote.transform.position.x, 0);
         Assert.Equal("SpecialBar", remote.triggerButton.parent.name);

@@ -112,12 +112,12 @@ public class LevelTests
     }
 
     [Fact]
-    public void BombCarSparesTrenchWhoseSlotZeroWasEmptyAtLevelStart()
+    public void BombCarClearsATrenchHeldOnlyPastSlotZero()
     {
         PlayLevel(new[] { "click GameManager.CameraFollowPosition 0", "wait 2" }, Barrier);
         Play.More("wait 35");
         Assert.Null(GameObject.Find("BombCar"));
-        Assert.Equal(1, Held(0, 4));
+        Assert.Equal(0, Held(0, 4));
     }
 
     [Fact]
@@ -150,6 +150,19 @@ public class LevelTests
         Assert.DoesNotContain("Medal200", report);
         Assert.Contains("Canvas/Report/Sheet/Rank image Rank1", report);
         Assert.Contains("[Money]  $1850", report);
+    }
+
+    [Fact]
+    public void LevelIsWonOnceWhenTankAndPanzerFallInTheSameBlast()
+    {
+        PlayLevel();
+        LevelManager level = GameObject.Find("Level1(Clone)").GetComponent<LevelManager>();
+        level.TankNumber = 1;
+        level.PanzerNumber = 1;
+        Play.More("wait 15");
+        Assert.Equal(2, Camera.main.GetComponent<GameManager>().currentLevel);
+        // $1500, +750 and +500 for the kills, +1000 for the two vehicles that flee, one $200 bonus.
+        Assert.Equal(" $3950", GameObject.Find("Money").GetComponent<Text>().text);
     }
 
     [Fact]

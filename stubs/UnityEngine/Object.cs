@@ -315,6 +315,7 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         readonly IEnumerator routine;
         internal bool done;
+        bool failed;
         object waitingFor;
         double resumeAt;
         int yieldedFrame;
@@ -331,7 +332,8 @@ namespace UnityEngine
             {
                 if (waitingFor is Coroutine other)
                 {
-                    return other.done;
+                    // As in Unity, a coroutine that ended by an exception never resumes its waiter.
+                    return other.done && !other.failed;
                 }
                 if (waitingFor is WaitForSeconds)
                 {
@@ -343,7 +345,8 @@ namespace UnityEngine
 
         internal void Step()
         {
-            bool more = Host.Guard(routine.MoveNext);
+            failed = true;
+            bool more = Host.Guard(() => { bool next = routine.MoveNext(); failed = false; return next; });
             if (!more || done || !Object.Alive(owner) || !Object.Alive(owner.gameObject))
             {
                 done = true;
@@ -373,7 +376,14 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentTransform == null ? localPosition : parentTransform.position + parentTransform.rotation * Vector3.Scale(parentTransform.lossyScale, localPosition); }
+            get
+            {
+                if (destroyed)
+                {
+                    throw new UnityException("The object of type 'Transform' has been destroyed but you are still trying to access it.");
+                }
+                return parentTransform == null ? localPosition : parentTransform.position + parentTransform.rotation * Vector3.Scale(parentTransform.lossyScale, localPosition);
+            }
             set
             {
                 if (parentTransform == null)
