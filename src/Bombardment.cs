@@ -41,8 +41,7 @@ public class Bombardment : MonoBehaviour
 
     IEnumerator WaitForKeyDown()
     {
-        KeyCode _keyCode = KeyCode.Mouse0;
-        while (!Input.GetKeyDown(_keyCode))
+        while (!Input.GetKeyDown(KeyCode.Mouse0))
         {
             Debug.Log("IEnumerator içindeyim");
             yield return null;

@@ -45,7 +45,7 @@ public class GameManager : MonoBehaviour {
          // The soldier count is kept only in the label text, and value may be negative to
          // subtract. The label must always hold an integer, or int.Parse throws.
          int soldierNumber = int.Parse(panels[4].transform.GetChild(3).GetComponent<Text>().text);
-         soldierNumber += (int)value;
+         soldierNumber += value;
          panels[4].transform.GetChild(3).GetComponent<Text>().text = string.Empty + soldierNumber;
        }
     }

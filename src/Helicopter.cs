@@ -98,8 +98,7 @@ public class Helicopter : MonoBehaviour
 
     IEnumerator WaitForKeyDown()
     {
-        KeyCode keyCode = KeyCode.Mouse0;
-        while (!Input.GetKeyDown(keyCode))
+        while (!Input.GetKeyDown(KeyCode.Mouse0))
         {
             Debug.Log("IEnumerator içindeyim");
             yield return null;
@@ -399,7 +398,7 @@ public class Helicopter : MonoBehaviour
         yield return new WaitForSeconds(0.3f);
         // Fades the light by 0.025 every 0.05 s; an intensity of 1 is gone in about 2 s, after
         // which the explosion object is removed.
-        for ( ; explosionLight.intensity > 0; )
+        while (explosionLight.intensity > 0)
         {
             explosionLight.intensity -= 0.025f;
             yield return new WaitForSeconds(0.05f);

@@ -153,8 +153,7 @@ public class Missile : MonoBehaviour
         explosion.gameObject.SetActive(true);
         StartCoroutine(Explosion());
 
-        Vector3 rocketOrigin = targetPosition;
-        Collider[] colliders = Physics.OverlapSphere(rocketOrigin, rocketRadius);
+        Collider[] colliders = Physics.OverlapSphere(targetPosition, rocketRadius);
         foreach (Collider col in colliders)
         {
             if (col.tag == "Enemy")

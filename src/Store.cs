@@ -279,7 +279,7 @@ public class Store : MonoBehaviour, IDragHandler {
 			}
 			else if(itemParent.GetChild(0).tag=="Mine"){
 				mainCamTransform.GetComponent<GameManager>().panels[0].SetActive(true);
-				GameObject temp=Instantiate(gameMine[itemIndex]);
+				Instantiate(gameMine[itemIndex]);
 			}else if(itemParent.GetChild(0).tag=="Special"){
 				mainCamTransform.GetComponent<GameManager>().panels[0].SetActive(true);
 				
@@ -331,7 +331,7 @@ public class Store : MonoBehaviour, IDragHandler {
 		// Nothing happens when the stock is zero.
 		if(tempIndex>0){
 			// Every special is spawned at the same fixed world point.
-			GameObject temp=Instantiate(gameSpecials[itemIndex],new Vector3(-50,12,-25),Quaternion.identity);
+			Instantiate(gameSpecials[itemIndex],new Vector3(-50,12,-25),Quaternion.identity);
 			tempIndex--;
 			tempText.text=string.Empty+tempIndex;
 			// The counter is hidden while on cooldown and shown again after 20 seconds, and it
