@@ -130,8 +130,8 @@ public class Bombardment : MonoBehaviour
 
 
         //Grenade Explosion Effect
-        Vector3 _bombOrigin = childTransforms[pBombIndex].position;
-        Collider[] colliders = Physics.OverlapSphere(_bombOrigin, bombRadius);
+        Vector3 bombOrigin = childTransforms[pBombIndex].position;
+        Collider[] colliders = Physics.OverlapSphere(bombOrigin, bombRadius);
         foreach (Collider hit in colliders)
         {
             if (hit.tag == "Enemy")
@@ -141,21 +141,21 @@ public class Bombardment : MonoBehaviour
                 hit.GetComponent<EnemyMilis>().StopCoroutineFunction();
                 Destroy(hit.GetComponent<Animator>());
                 hit.GetComponent<Rigidbody>().isKinematic = false;
-                hit.GetComponent<Rigidbody>().AddExplosionForce(damage, _bombOrigin, bombRadius);
+                hit.GetComponent<Rigidbody>().AddExplosionForce(damage, bombOrigin, bombRadius);
                 hit.GetComponent<EnemyMilis>().ReduceHealth();
             }
             else if(hit.tag == "Vehicle")
             {
                 Debug.Log("Tank patladi");
                 // Damage is 16 minus the distance, truncated by the cast; 4.7 units away gives 11.
-                float _distance = 16 - Vector3.Distance(_bombOrigin, hit.transform.position);
-                hit.GetComponent<MilitaryVehicle>().ReduceHealth((sbyte)_distance);
+                float valueHealth = 16 - Vector3.Distance(bombOrigin, hit.transform.position);
+                hit.GetComponent<MilitaryVehicle>().ReduceHealth((sbyte)valueHealth);
             }
             else if (hit.tag == "Car")
             {
                 Debug.Log("BombCar patladi");
-                float _distance = 16 - Vector3.Distance(_bombOrigin, hit.transform.position);
-                hit.GetComponent<BombCar>().ReduceHealth((sbyte)_distance);
+                float valueHealth = 16 - Vector3.Distance(bombOrigin, hit.transform.position);
+                hit.GetComponent<BombCar>().ReduceHealth((sbyte)valueHealth);
             }
         }
     }

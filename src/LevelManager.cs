@@ -22,7 +22,7 @@ public class LevelManager : MonoBehaviour
     public sbyte preemptiveScore;
     sbyte score;
     public Sprite rankImg;
-    bool milisNumberGuard = true;
+    bool levelEndGuard = true;
 
     [HideInInspector] public Transform[] referenceTarget = new Transform[5];
     public sbyte TankNumber
@@ -39,11 +39,11 @@ public class LevelManager : MonoBehaviour
             score += 5;
             // The same guard as for soldiers: the level ends once, whichever count reaches zero
             // first and however many kills follow.
-            if (tankNumber <= 0 && milisNumberGuard)
+            if (tankNumber <= 0 && levelEndGuard)
             {
                 StartCoroutine(StopOrder());
                 StartCoroutine(NextLevel());
-                milisNumberGuard = false;
+                levelEndGuard = false;
             }
         }
     }
@@ -55,11 +55,11 @@ public class LevelManager : MonoBehaviour
             destroyPanzerNumber++;
             gameManager.AddMoney(500);
             score += 5;
-            if (panzerNumber <= 0 && milisNumberGuard)
+            if (panzerNumber <= 0 && levelEndGuard)
             {
                 StartCoroutine(StopOrder());
                 StartCoroutine(NextLevel());
-                milisNumberGuard = false;
+                levelEndGuard = false;
             }
         }
     }
@@ -73,11 +73,11 @@ public class LevelManager : MonoBehaviour
             score += 2;
             // The guard, shared with the tank and panzer counts, stops a second kill past zero
             // from starting NextLevel again and adding another currentLevel increment.
-            if (milisNumber <= 0 && milisNumberGuard)
+            if (milisNumber <= 0 && levelEndGuard)
             {
                 StartCoroutine(StopOrder());
                 StartCoroutine(NextLevel());
-                milisNumberGuard = false;
+                levelEndGuard = false;
             }
             
         }

@@ -287,12 +287,12 @@ public class Store : MonoBehaviour, IDragHandler {
 				// to counter child 0 and index 3 to child 1. The counter text must hold a plain
 				// integer or int.Parse throws.
 				Text tempText=mainCamTransform.GetComponent<GameManager>().panels[5].transform.GetChild(itemIndex-2).GetChild(0).GetComponent<Text>();
-				int tempIndex=int.Parse(tempText.text);
-				tempIndex++;
-				tempText.text=string.Empty+tempIndex;
+				int itemCount=int.Parse(tempText.text);
+				itemCount++;
+				tempText.text=string.Empty+itemCount;
 				// The count turns green once three or more are stocked; CallSpecialItem turns it
 				// red when it drops below three.
-				if(tempIndex>2){
+				if(itemCount>2){
 					tempText.color=new Color32(0,255,0,255);
 				}
 			}
@@ -327,18 +327,18 @@ public class Store : MonoBehaviour, IDragHandler {
 	/// </summary>
 	public void CallSpecialItem(int itemIndex){
 		Text tempText=mainCamTransform.GetComponent<GameManager>().panels[5].transform.GetChild(itemIndex).GetChild(0).GetComponent<Text>();
-		int tempIndex=int.Parse(tempText.text);
+		int itemCount=int.Parse(tempText.text);
 		// Nothing happens when the stock is zero.
-		if(tempIndex>0){
+		if(itemCount>0){
 			// Every special is spawned at the same fixed world point.
 			Instantiate(gameSpecials[itemIndex],new Vector3(-50,12,-25),Quaternion.identity);
-			tempIndex--;
-			tempText.text=string.Empty+tempIndex;
+			itemCount--;
+			tempText.text=string.Empty+itemCount;
 			// The counter is hidden while on cooldown and shown again after 20 seconds, and it
 			// keeps the decremented count.
 			tempText.gameObject.SetActive(false);
 			StartCoroutine(WaitForCallSpecialItem(tempText));
-			if(tempIndex<3){
+			if(itemCount<3){
 				tempText.color=new Color32(200,0,0,255);
 			}
 		}
